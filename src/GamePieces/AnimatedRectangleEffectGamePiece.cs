@@ -1,7 +1,6 @@
 using PolyGameEngine.Tools;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using PolyGameEngine.RenderSystem;
 using System.Xml.Serialization;
 using FarseerPhysics.Dynamics;
 using PolyGameEngine.GamePieces.Common;

@@ -1,7 +1,6 @@
 #region Using Statements
 using FarseerPhysics.Common.Decomposition;
 using FarseerPhysics.Dynamics;
-using FarseerPhysics.Dynamics.Joints;
 using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using PolyGameEngine.Tools;
@@ -10,14 +9,10 @@ using FarseerPhysics.Common;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Collision;
-using FarseerPhysics.Controllers;
 using FarseerPhysics.Dynamics.Contacts;
-using FarseerPhysics.Dynamics.Joints;
-using FarseerPhysics.Common.ConvexHull;
 using FarseerPhysics.Common.Decomposition;
 using PolyGameEngine.GamePieces;
 using PolyGameEngine.GamePieces.Common;
-using PolyGameEngine.EventTriggers;
 
 namespace PolyGameEngine.LevelTools
 {

@@ -1,0 +1,14 @@
+using System;
+
+namespace PolyGameEngine
+{
+	static class Program
+	{
+		[STAThread]
+		static void Main(string[] args)
+		{
+			using(Game1 game = new Game1())
+				game.Run();
+		}
+	}
+}
