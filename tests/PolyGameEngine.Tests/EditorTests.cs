@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,6 +23,8 @@ public class EditorTests
 	{
 		string file = Path.Combine(f.Game.LevelsFolder, "EditorTest.txt");
 		File.Copy(Path.Combine(f.Game.LevelsFolder, "Level2.txt"), file, true);
+		string[] lines = File.ReadAllLines(file);
+		int removedLine = Array.FindIndex(lines, l => l.Contains(" 535 385 "));
 		try{
 			f.Game.chosenLevel = "EditorTest";
 			f.Pick(3);
@@ -36,20 +39,20 @@ public class EditorTests
 			scroll.SetValue(null, (int)scroll.GetValue(null) + 120);
 			f.Frames(1);
 			f.Click(220, 120, 1);
-			f.Click(520, 420, 3);
+			f.Click(520, 370, 3);
 
 			f.Press(Keys.Escape);
 			f.Press(Keys.W, Keys.W, Keys.Enter);
 			Assert.Equal(GameState.Edit, PhysicsGame.gamestate);
 
 			f.Game.LoadLevel("EditorTest", false);
-			Assert.Equal(13, f.Game.pieces.Count);
+			Assert.Equal(lines.Length - 1, f.Game.pieces.Count);
 			GamePiece placed = f.Game.pieces.Last();
 			Assert.Equal(new[] { "Tile", "Steel", "Tile" }, new[] { placed.GetType().Name, placed.material.Identifier, placed.GPID });
 			Assert.Equal(new Vector2(235, 135), placed.originalPosition);
-			Assert.Equal(14, placed.SaveLineIndex);
-			Assert.DoesNotContain(f.Game.pieces, p => p.SaveLineIndex == 10);
-			Assert.Equal("", File.ReadAllLines(file)[10]);
+			Assert.Equal(lines.Length, placed.SaveLineIndex);
+			Assert.DoesNotContain(f.Game.pieces, p => p.SaveLineIndex == removedLine);
+			Assert.Equal("", File.ReadAllLines(file)[removedLine]);
 		}finally{
 			f.Game.viewDebug = false;
 			File.Delete(file);

@@ -31,16 +31,11 @@ public class PieceTests
 	}
 
 	[Fact]
-	public void BallLandsOnATileRollsWithDAndJumpsOnlyFromTheTile()
+	public void BallLandsOnATileJumpsOnlyFromTheTileAndRollsWithD()
 	{
 		f.Frames(60);
 		Assert.InRange(Ball.position.Y, 683f, 687f);
 		Assert.True(Ball.canJump);
-		float x = Ball.position.X;
-		f.Hold(Keys.D, 30);
-		Assert.True(Ball.position.X > x + 5);
-		Assert.True(Ball.body.AngularVelocity > 0);
-
 		f.Press(Keys.Space);
 		Assert.True(Ball.Velocity.Y < -300);
 		f.Frames(5);
@@ -48,6 +43,12 @@ public class PieceTests
 		float y = Ball.Velocity.Y;
 		f.Press(Keys.Space);
 		Assert.True(Ball.Velocity.Y > y);
+
+		f.Frames(90);
+		float x = Ball.position.X;
+		f.Hold(Keys.D, 30);
+		Assert.True(Ball.position.X > x + 5);
+		Assert.True(Ball.body.AngularVelocity > 0);
 	}
 
 	[Fact]
