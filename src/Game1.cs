@@ -32,8 +32,8 @@ namespace PolyGameEngine
 		public Border border;
 		public List<GamePiece> pieces = new List<GamePiece>();
 		public string levelName, chosenLevel;
-		public int editMaterial = 0;
 		Material borderMaterial;
+		int editMaterial = 0;
 		Vector2 levelSize;
 		DebugViewXNA debugView;
 
@@ -181,8 +181,8 @@ namespace PolyGameEngine
 				AddPiece(new Tile(this, world, materials[editMaterial], cell, 0, index, "Tile"), true);
 				SaveLevel();
 			}
-			GamePiece removed = pieces.Find(p => Vector2.Distance(p.originalPosition, cell) < 25);
-			if(InputMan.onRightMousePress() && removed != null){
+			GamePiece removed = InputMan.onRightMousePress() ? pieces.Find(p => Vector2.Distance(p.originalPosition, cell) < 25) : null;
+			if(removed != null){
 				pieces.Remove(removed);
 				Components.Remove(removed);
 				world.RemoveBody(removed.body);

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using PolyGameEngine.GamePieces;
 using PolyGameEngine.Tools;
@@ -16,8 +17,10 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void StartShowsTheMenuWithItsFontAndEveryCue()
+	public void StartIsFullScreenWithTheMenuItsFontAndEveryCue()
 	{
+		Assert.True(f.Game.graphics.IsFullScreen);
+		Assert.Equal(GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width, f.Game.GraphicsDevice.PresentationParameters.BackBufferWidth);
 		Assert.NotNull(f.Game.Fonts[0]);
 		Assert.NotNull(f.Game.mainMenu);
 		foreach(string cue in new[] { "Pauseloop", "RollLoop", "Trampoline", "Menu Switch", "Menu Select", "Jump", "Track1intro", "Track1loop", "Track2intro", "Track2loop", "Track3intro", "Track3loop", "WoodImpact", "SteelImpact", "RubberImpact", "PlasticImpact", "Teleport", "SandImpact", "WaterLeave" })
