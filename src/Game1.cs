@@ -112,12 +112,17 @@ namespace PolyGameEngine
 			string[] lines = File.ReadAllLines(Path.Combine(LevelsFolder, name + ".txt"));
 			string[] words = lines[0].Split(' ');
 			borderMaterial = FindMaterial(words[1]);
-			levelSize = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+			levelSize = new Vector2(Number(words[2]), Number(words[3]));
 			border = new Border(this, world, levelSize, borderMaterial.Texture);
 			Components.Add(border);
 			for(int i = 1; i < lines.Length; i++)
 				if(lines[i].Trim() != "")
 					AddPiece(CreatePiece(lines[i].Trim().Split(' '), i), editing);
+		}
+
+		static float Number(string word)
+		{
+			return float.Parse(word, CultureInfo.InvariantCulture);
 		}
 
 		Material FindMaterial(string identifier)
@@ -128,8 +133,8 @@ namespace PolyGameEngine
 		GamePiece CreatePiece(string[] words, int index)
 		{
 			Material material = FindMaterial(words[1]);
-			Vector2 position = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
-			float rotation = float.Parse(words[4], CultureInfo.InvariantCulture);
+			Vector2 position = new Vector2(Number(words[2]), Number(words[3]));
+			float rotation = Number(words[4]);
 			string gpid = words[5];
 			switch(words[0]){
 				case "Tile":
