@@ -94,9 +94,9 @@ namespace FarseerPhysics.Collision
 			return Vector2.Dot(n, a - centre) < 0 ? -n : n;
 		}
 
-		public static bool Collide(Fixture a, Fixture b, out Manifold m)
+		public static Manifold Collide(Fixture a, Fixture b)
 		{
-			m = new Manifold();
+			var m = new Manifold();
 			CircleShape ca = a.Shape as CircleShape, cb = b.Shape as CircleShape;
 			if(ca != null && cb != null){
 				Vector2 pa = ToWorld(a.Body, ca.Position), d = ToWorld(b.Body, cb.Position) - pa;
@@ -104,21 +104,21 @@ namespace FarseerPhysics.Collision
 				m.Normal = distance > 1e-6f ? d / distance : Vector2.UnitY;
 				m.Depth = ca.Radius + cb.Radius - distance;
 				m.Point = pa + m.Normal * ca.Radius;
-				return true;
+				return m;
 			}
 			if(cb != null)
-				return PolygonCircle(WorldVertices(a), ToWorld(b.Body, cb.Position), cb.Radius, out m);
+				return PolygonCircle(WorldVertices(a), ToWorld(b.Body, cb.Position), cb.Radius);
 			if(ca != null){
-				bool hit = PolygonCircle(WorldVertices(b), ToWorld(a.Body, ca.Position), ca.Radius, out m);
+				m = PolygonCircle(WorldVertices(b), ToWorld(a.Body, ca.Position), ca.Radius);
 				m.Normal = -m.Normal;
-				return hit;
+				return m;
 			}
-			return PolygonPolygon(WorldVertices(a), WorldVertices(b), out m);
+			return PolygonPolygon(WorldVertices(a), WorldVertices(b));
 		}
 
-		static bool PolygonCircle(Vector2[] poly, Vector2 centre, float radius, out Manifold m)
+		static Manifold PolygonCircle(Vector2[] poly, Vector2 centre, float radius)
 		{
-			m = new Manifold();
+			var m = new Manifold();
 			int face = 0;
 			float most = float.MinValue;
 			for(int i = 0; i < poly.Length; i++){
@@ -132,7 +132,7 @@ namespace FarseerPhysics.Collision
 				m.Normal = OutwardNormal(poly, face);
 				m.Depth = radius - most;
 				m.Point = centre - m.Normal * radius;
-				return true;
+				return m;
 			}
 			float best = float.MaxValue;
 			for(int i = 0; i < poly.Length; i++){
@@ -147,15 +147,15 @@ namespace FarseerPhysics.Collision
 			}
 			m.Normal = best > 1e-6f ? (centre - m.Point) / best : OutwardNormal(poly, face);
 			m.Depth = radius - best;
-			return true;
+			return m;
 		}
 
 		/// <summary>
 		/// Separating axes: the face normal of either polygon with the least overlap.
 		/// </summary>
-		static bool PolygonPolygon(Vector2[] pa, Vector2[] pb, out Manifold m)
+		static Manifold PolygonPolygon(Vector2[] pa, Vector2[] pb)
 		{
-			m = new Manifold();
+			var m = new Manifold();
 			m.Depth = float.MaxValue;
 			for(int pass = 0; pass < 2; pass++){
 				Vector2[] reference = pass == 0 ? pa : pb, incident = pass == 0 ? pb : pa;
@@ -177,7 +177,7 @@ namespace FarseerPhysics.Collision
 					}
 				}
 			}
-			return true;
+			return m;
 		}
 	}
 }

@@ -204,8 +204,8 @@ namespace FarseerPhysics.Dynamics
 						continue;
 					foreach(Fixture fa in a.FixtureList.ToArray()){
 						foreach(Fixture fb in b.FixtureList.ToArray()){
-							Manifold m;
-							if(!Narrowphase.Collide(fa, fb, out m) || m.Depth <= -ContactMargin)
+							Manifold m = Narrowphase.Collide(fa, fb);
+							if(m.Depth <= -ContactMargin)
 								continue;
 							var key = (fa, fb);
 							Contact contact;
