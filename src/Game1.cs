@@ -44,6 +44,7 @@ namespace PolyGameEngine
 
 		protected override void Initialize()
 		{
+			IsMouseVisible = true;
 			AudioMan.Initialize(this);
 			base.Initialize();
 		}
