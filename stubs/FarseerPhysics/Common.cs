@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using FarseerPhysics.Dynamics;
 
 namespace FarseerPhysics.Common
 {
@@ -117,11 +118,11 @@ namespace FarseerPhysics.Common.Decomposition
 				int ear = -1;
 				for(int i = 0; i < ring.Count && ear < 0; i++){
 					Vector2 a = ring[(i + ring.Count - 1) % ring.Count], b = ring[i], c = ring[(i + 1) % ring.Count];
-					if(Cross(b - a, c - b) <= 0)
+					if(Body.Cross(b - a, c - b) <= 0)
 						continue;
 					ear = i;
 					foreach(Vector2 p in ring)
-						if(p != a && p != b && p != c && Cross(b - a, p - a) >= 0 && Cross(c - b, p - b) >= 0 && Cross(a - c, p - c) >= 0)
+						if(p != a && p != b && p != c && Body.Cross(b - a, p - a) >= 0 && Body.Cross(c - b, p - b) >= 0 && Body.Cross(a - c, p - c) >= 0)
 							ear = -1;
 				}
 				if(ear < 0)
@@ -146,11 +147,6 @@ namespace FarseerPhysics.Common.Decomposition
 			return parts;
 		}
 
-		static float Cross(Vector2 a, Vector2 b)
-		{
-			return a.X * b.Y - a.Y * b.X;
-		}
-
 		/// <summary>
 		/// The union of two counter-clockwise pieces that share an edge, or null when they share none
 		/// or the union is not convex.
@@ -167,7 +163,7 @@ namespace FarseerPhysics.Common.Decomposition
 				for(int k = 2; k < q.Count; k++)
 					joined.Add(q[(j + k) % q.Count]);
 				for(int k = 0; k < joined.Count; k++)
-					if(Cross(joined.NextVertex(k) - joined[k], joined[(k + 2) % joined.Count] - joined.NextVertex(k)) < -1e-6f)
+					if(Body.Cross(joined.NextVertex(k) - joined[k], joined[(k + 2) % joined.Count] - joined.NextVertex(k)) < -1e-6f)
 						return null;
 				return joined;
 			}
