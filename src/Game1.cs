@@ -91,8 +91,10 @@ namespace PolyGameEngine
 
 		public void UnloadLevel()
 		{
-			foreach(GamePiece piece in pieces)
+			foreach(GamePiece piece in pieces){
 				Components.Remove(piece);
+				((IDisposable)piece).Dispose();
+			}
 			pieces.Clear();
 			Components.Remove(border);
 			border = null;

@@ -26,11 +26,19 @@ namespace PolyGameEngine.GamePieces
             : base(PhysicsGame, World, Material, Position, Rotation, EffectOffset, 50, 50, 50, 50, DrawingDepth, saveLineIndex, GPID)
         {
             this.Spritesheet = SpriteSheet;            
-            this.body.IgnoreCCD = false;                       
             // One frame is 50 pixels wide and lasts speed updates, so a 200-pixel sheet with speed
             // 3 gives 4 * 3 = 12 updates per cycle.
             this.counterStop = this.Spritesheet.Width / 50 * speed;
             this.divideBy = speed;
+        }
+
+        /// <summary>
+        /// GamePiece.Initialize turns continuous collision off, so it is turned back on after it.
+        /// </summary>
+        public override void Initialize()
+        {
+            base.Initialize();
+            this.body.IgnoreCCD = false;
         }
 
         public override void Effect()

@@ -60,20 +60,20 @@ namespace PolyGameEngine.GamePieces
 					GamePieceInEffect = null;
 					fixtureInEffect = null;
 				}
-				// When idle, this clears the token unconditionally, even if another tile holds it.
-				instanceWithAccess = int.MaxValue;
+				// When idle, this clears the token only if this tile holds it.
+				if(instanceWithAccess == thisInstance) instanceWithAccess = int.MaxValue;
 			}
 			
 			base.Update (gameTime);
 		}
 		
 		/// <summary>
-		/// Returns true when the token is free and takes it; tiles with ShouldRequestAccess false
-		/// always proceed.
+		/// Returns true when the token is free and takes it, or when this tile already holds it;
+		/// tiles with ShouldRequestAccess false always proceed.
 		/// </summary>
 		public bool requestAccess(){
 			if(ShouldRequestAccess){
-				if(instanceWithAccess == int.MaxValue){
+				if(instanceWithAccess == int.MaxValue || instanceWithAccess == thisInstance){
 					instanceWithAccess = thisInstance;
 					return true;
 				}else return false;

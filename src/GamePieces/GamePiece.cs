@@ -208,7 +208,7 @@ namespace PolyGameEngine.GamePieces
 		
 		public override void Draw (GameTime gameTime)
 		{
-			spriteBatch.Draw(drawTexture, position + _ScreenOffset, null, Color.White, rotation, sprite.Origin, 1f, SpriteEffects.None, 0f);
+			spriteBatch.Draw(drawTexture, position + _ScreenOffset, null, Color.White, rotation, sprite.Origin, 1f, SpriteEffects.None, drawingDepth);
 			
 			
 			base.Draw (gameTime);

@@ -29,7 +29,7 @@ namespace PolyGameEngine.Tools
                 this.waveBank = new WaveBank(this.audioEngine, @"Content\Audio\Wave Bank.xwb");
                 this.soundBank = new SoundBank(this.audioEngine, @"Content\Audio\Sound Bank.xsb");
                 // rollCategory is static and is only set when the engine loads, so LoadSounds and
-                // RollUpdate need audio hardware.
+                // RollUpdate leave it alone without audio hardware.
                 rollCategory = this.audioEngine.GetCategory("Roll");
 
             }
@@ -109,12 +109,12 @@ namespace PolyGameEngine.Tools
         }
 
         /// <summary>
-        /// When the intro has stopped, the matching loop cue starts. It reads musicCue without a
-        /// null check, so PlayMusic must have produced a cue first.
+        /// When the intro has stopped, or there is no intro cue (no audio hardware), the matching
+        /// loop cue starts.
         /// </summary>
         public static void updateLoop()
         {
-            if (audioManager.musicCue.IsStopped)
+            if (audioManager.musicCue == null || audioManager.musicCue.IsStopped)
             {
                 AudioMan.PlayMusic(loopCue);
                 iLoop = 0;
@@ -123,38 +123,43 @@ namespace PolyGameEngine.Tools
 
         public static void menuPlay()
         {
-            audioManager.menuCue.Play();
+            if (audioManager.menuCue != null)
+                audioManager.menuCue.Play();
         }
 
         public static void menuStop()
         {
-            if (audioManager.menuCue.IsPlaying)
+            if (audioManager.menuCue != null && audioManager.menuCue.IsPlaying)
                 audioManager.menuCue.Stop(AudioStopOptions.Immediate);
         }
 
         public static bool getPause()
         {
-            if (audioManager.pauseCue.IsPlaying) return true;
+            if (audioManager.pauseCue != null && audioManager.pauseCue.IsPlaying) return true;
             else return false;
         }
 
         /// <summary>
         /// A new pause cue is fetched on each call because a stopped XACT cue cannot be played
-        /// again.
+        /// again; the old one is disposed.
         /// </summary>
         public static void PauseMusicOn()
         {
+            if (audioManager.pauseCue != null)
+                audioManager.pauseCue.Dispose();
             audioManager.pauseCue = GetCue("Pauseloop");
             if (audioManager.musicCue != null)
                 audioManager.musicCue.Pause();
-            audioManager.pauseCue.Play();
+            if (audioManager.pauseCue != null)
+                audioManager.pauseCue.Play();
         }
 
         public static void PauseMusicOff()
         {
             if (audioManager.musicCue != null)
                 audioManager.musicCue.Resume();
-            audioManager.pauseCue.Stop(AudioStopOptions.Immediate);
+            if (audioManager.pauseCue != null)
+                audioManager.pauseCue.Stop(AudioStopOptions.Immediate);
         }
         #endregion
 
@@ -168,6 +173,8 @@ namespace PolyGameEngine.Tools
             audioManager.menuCue = GetCue("Pauseloop");
 
             audioManager.RollCue = GetCue("RollLoop");
+            if (audioManager.RollCue == null)
+                return;
 
             rollCategory.SetVolume(0.0f);
             audioManager.RollCue.Play();
@@ -178,7 +185,8 @@ namespace PolyGameEngine.Tools
         /// </summary>
         public static void RollUpdate(float speed)
         {
-            rollCategory.SetVolume(Math.Abs(speed));   
+            if (audioManager.audioEngine != null)
+                rollCategory.SetVolume(Math.Abs(speed));   
         }
 
         public static Cue GetCue(string cueName)

@@ -62,9 +62,9 @@ namespace PolyGameEngine.Tools
 			// before them.
 			InputMan.Update();
 			
-			// Fires every frame the key is held, not only on press, so the cue repeats and the
-			// previous state becomes Pause after the first frame.
-			if(GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape)){
+			// Fires every frame the key is held, but only while not already paused, so the cue plays
+			// once and the previous state stays the one before pause.
+			if(gamestate != GameState.Pause && (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape))){
 				Tools.AudioMan.PlayCue("Trampoline");
 				ChangeGameState(GameState.Pause);
 			}

@@ -70,10 +70,13 @@ public class PieceTests
 		Ball.position = tile.position + new Vector2(0, -50);
 		f.Frames(1);
 		Assert.Same(Ball, tile.GamePieceInEffect);
+		f.Frames(1);
+		Assert.Equal(tile.thisInstance, EffectTile.instanceWithAccess);
 
 		Ball.position = new Vector2(85, 635);
 		f.Frames(2);
 		Assert.Null(tile.GamePieceInEffect);
+		Assert.Equal(int.MaxValue, EffectTile.instanceWithAccess);
 	}
 
 	[Fact]
@@ -84,9 +87,12 @@ public class PieceTests
 		var tiles = f.Game.pieces.OfType<EffectTile>().ToArray();
 		EffectTile.instanceWithAccess = int.MaxValue;
 		Assert.True(tiles[0].requestAccess());
+		Assert.True(tiles[0].requestAccess());
 		Assert.False(tiles[1].requestAccess());
 		tiles[1].ShouldRequestAccess = false;
 		Assert.True(tiles[1].requestAccess());
+		f.Pick(0);
+		Assert.Equal(int.MaxValue, EffectTile.instanceWithAccess);
 	}
 
 	[Fact]
