@@ -60,8 +60,6 @@ namespace PolyGameEngine.GamePieces
 					GamePieceInEffect = null;
 					fixtureInEffect = null;
 				}
-				// When idle, this clears the token only if this tile holds it.
-				if(instanceWithAccess == thisInstance) instanceWithAccess = int.MaxValue;
 			}
 			
 			base.Update (gameTime);
