@@ -92,20 +92,20 @@ namespace PolyGameEngine.GamePieces
             // gives air control; rolling comes from torque.
             if (!canJump)
             {
-                if (InputMan.IsKeyDown((Keys)'A'))
+                if (InputMan.IsKeyDown(Keys.A))
                     body.ApplyForce(new Vector2(-0.7f, 0f));
-                if (InputMan.IsKeyDown((Keys)'D'))
+                if (InputMan.IsKeyDown(Keys.D))
                     body.ApplyForce(new Vector2(0.7f, 0f));
 
             }
-            if (InputMan.IsKeyDown((Keys)'A'))
+            if (InputMan.IsKeyDown(Keys.A))
             {
                 body.ApplyTorque(gravityDir * 0.2f);
             }
-            if (InputMan.IsKeyDown((Keys)'D'))
+            if (InputMan.IsKeyDown(Keys.D))
                 body.ApplyTorque(gravityDir * -0.2f);
 
-            if (InputMan.OnPress((Keys)Keys.Space))
+            if (InputMan.OnPress(Keys.Space))
             {
                 if (canJump)
                 {

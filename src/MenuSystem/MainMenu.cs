@@ -93,20 +93,20 @@ namespace PolyGameEngine.MenuSystem
             // Input state is refreshed first so every OnPress check below sees this frame's keys.
             InputMan.Update();
 
-            if (InputMan.OnPress((Keys)Keys.Enter))
+            if (InputMan.OnPress(Keys.Enter))
             {
                 AudioMan.PlayCue("Menu Select");
             }
 
             // Each branch tests a fixed index, so only one fires per Enter press; reordering
             // itemNames means changing these numbers.
-            if (InputMan.OnPress((Keys)Keys.Enter) && currentItem == 5)
+            if (InputMan.OnPress(Keys.Enter) && currentItem == 5)
             {
                 if (ExitSelectedEvent != null)
                     ExitSelectedEvent();
                 gameState = GameState.Close;
             }
-            if (InputMan.OnPress((Keys)Keys.Enter) && currentItem == 0)
+            if (InputMan.OnPress(Keys.Enter) && currentItem == 0)
             {
                 // The state is set before the event fires, so handlers already see Play; the music
                 // switch runs only when a handler is attached.
@@ -120,32 +120,32 @@ namespace PolyGameEngine.MenuSystem
                     AudioMan.PlayMusic();
                 }
             }
-            if (InputMan.OnPress((Keys)Keys.Enter) && currentItem == 1)
+            if (InputMan.OnPress(Keys.Enter) && currentItem == 1)
             {
                 gameState = GameState.LevelSelect;
                 if (SelectLevelSelectedEvent != null)
                     SelectLevelSelectedEvent();
             }
-            if (InputMan.OnPress((Keys)Keys.Enter) && currentItem == 2)
+            if (InputMan.OnPress(Keys.Enter) && currentItem == 2)
             {
                 gameState = GameState.About;
                 if (AboutSelectedEvent != null)
                     AboutSelectedEvent();
             }
-            if (InputMan.OnPress((Keys)Keys.Enter) && currentItem == 3)
+            if (InputMan.OnPress(Keys.Enter) && currentItem == 3)
             {
                 gameState = GameState.Edit;
                 if (EditorSelectedEvent != null)
                     EditorSelectedEvent();
             }
-            if (InputMan.OnPress((Keys)Keys.Enter) && currentItem == 4)
+            if (InputMan.OnPress(Keys.Enter) && currentItem == 4)
             {
                 gameState = GameState.Help;
                 if (HelpSelectedEvent != null)
                     HelpSelectedEvent();
             }
 
-            if (InputMan.OnPress((Keys)Keys.S))
+            if (InputMan.OnPress(Keys.S))
             {
                 // A press sets the highlighted label above the 1.0 turn-around point, so it
                 // shrinks back into the 0.8 to 1.0 pulse.
@@ -157,7 +157,7 @@ namespace PolyGameEngine.MenuSystem
                 }
             }
 
-            if (InputMan.OnPress((Keys)Keys.W))
+            if (InputMan.OnPress(Keys.W))
             {
                 lettergrow = 1.5f;
                 if (--currentItem < 0)
@@ -168,14 +168,14 @@ namespace PolyGameEngine.MenuSystem
 
             // This runs after the index changed, so the target angle is the new item's; item 2,
             // for example, aims at 120 degrees.
-            if (InputMan.OnPress((Keys)Keys.S))
+            if (InputMan.OnPress(Keys.S))
             {
                 clockwise = true;
                 goaldegree = currentItem * 60;
                 AudioMan.PlayCue("Menu Switch");
             }
 
-            if (InputMan.OnPress((Keys)Keys.W))
+            if (InputMan.OnPress(Keys.W))
             {
                 clockwise = false;
                 goaldegree = currentItem * 60;

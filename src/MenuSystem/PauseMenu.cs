@@ -133,7 +133,7 @@ namespace PolyGameEngine.MenuSystem
             sb.Draw(oshadow, new Rectangle(0, 0, oshadow.Width, oshadow.Height), Color.White);
 
             // Determine the center of the text inside the menu
-            Vector2 position = new Vector2((int)(viewport.Width / 2 - (int)(viewport.Width * 0.1)), (int)(viewport.Height / 2 - (int)(viewport.Width * 0.1)));
+            Vector2 position = new Vector2(viewport.Width / 2 - (int)(viewport.Width * 0.1), viewport.Height / 2 - (int)(viewport.Width * 0.1));
 
             // Draw all the menu items
             for (int i = 0; i <= itemNames.Length - 1; i++)
