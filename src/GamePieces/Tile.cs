@@ -20,8 +20,8 @@ namespace PolyGameEngine.GamePieces
 			bodyType = BodyType.Static;
 			friction = Material.Friction;
 			restitution = Material.Restitution;
-			defaultFixture.OnCollision += new FarseerPhysics.Dynamics.OnCollisionEventHandler(HandleDefaultCollision);
-			defaultFixture.OnSeparation += new OnSeparationEventHandler(HandleDefaultAfterCollision);
+			defaultFixture.OnCollision += HandleDefaultCollision;
+			defaultFixture.OnSeparation += HandleDefaultAfterCollision;
 		}
 		
 		/// <summary>

@@ -26,7 +26,7 @@ namespace PolyGameEngine.GamePieces
         }
         public override void Initialize()
         {
-            body.OnCollision += new OnCollisionEventHandler(HandleDefaultCollision);
+            body.OnCollision += HandleDefaultCollision;
             base.Initialize();
         }
         public bool canJump = false;
@@ -136,7 +136,7 @@ namespace PolyGameEngine.GamePieces
         }
 
 
-        public override bool HandleDefaultCollision(Fixture ThisFixture, Fixture OtherFixture, FarseerPhysics.Dynamics.Contacts.Contact Contact)
+        public override bool HandleDefaultCollision(Fixture ThisFixture, Fixture OtherFixture, Contact Contact)
         {
             if (OtherFixture.UserData != null && OtherFixture.UserData.GetType().IsSubclassOf(typeof(GamePiece)))
             {

@@ -65,7 +65,7 @@ namespace PolyGameEngine.Tools
 			// Fires every frame the key is held, but only while not already paused, so the cue plays
 			// once and the previous state stays the one before pause.
 			if(gamestate != GameState.Pause && (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape))){
-				Tools.AudioMan.PlayCue("Trampoline");
+				AudioMan.PlayCue("Trampoline");
 				ChangeGameState(GameState.Pause);
 			}
 			if(gamestate == GameState.Edit){
@@ -80,10 +80,10 @@ namespace PolyGameEngine.Tools
 		{
 			// Clamps the shared scroll offset so it never goes positive, which keeps the view from
 			// scrolling past the left and top edges.
-			if(GamePieces.GamePiece._ScreenOffset.X >= 0)
-				GamePieces.GamePiece._ScreenOffset = new Vector2(0, GamePieces.GamePiece._ScreenOffset.Y);
-			if(GamePieces.GamePiece._ScreenOffset.Y >= 0)
-				GamePieces.GamePiece._ScreenOffset = new Vector2(GamePieces.GamePiece._ScreenOffset.X, 0);
+			if(GamePiece._ScreenOffset.X >= 0)
+				GamePiece._ScreenOffset = new Vector2(0, GamePiece._ScreenOffset.Y);
+			if(GamePiece._ScreenOffset.Y >= 0)
+				GamePiece._ScreenOffset = new Vector2(GamePiece._ScreenOffset.X, 0);
 			
 			
 			base.Draw (gameTime);
