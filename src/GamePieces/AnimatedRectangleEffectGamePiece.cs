@@ -49,7 +49,7 @@ namespace PolyGameEngine.GamePieces
         public override void Update(GameTime gameTime)
         {
             // counter runs from 0 to counterStop - 1 and then wraps to 0.
-            if (!((counter = counter + 1) < counterStop))
+            if (++counter >= counterStop)
                 counter = 0;
 
             base.Update(gameTime);

@@ -40,7 +40,6 @@ namespace PolyGameEngine.GamePieces {
             ShapeTexture.GetData(data);
             // false turns off hole detection, so only the outer outline becomes the shape.
             verts = PolygonTools.CreatePolygon(data, ShapeTexture.Width, false);
-            Vector2 origScale = new Vector2(0.01f, 0.01f);
             friction = 10f;
             restitution = -0.2f;
             // The shape is moved so its centroid is at the body origin. The sprite origin gets the

@@ -239,9 +239,7 @@ namespace PolyGameEngine.MenuSystem
         {
             // The wheel, shadow and filter all scale from the same pulse, the wheel at three
             // quarters of it, so they pulse together.
-            float grow = sgrow; ;
-            float fgrow = grow;
-            float imgrow = fgrow * 0.75f;
+            float imgrow = sgrow * 0.75f;
             float shadowgrow = 0.7f;
 
 	        //Adding origin of the images for rendering
@@ -255,9 +253,9 @@ namespace PolyGameEngine.MenuSystem
 
             sb.Draw(backGround[currentItem], middleScreen, new Rectangle(0, 0, backGround[currentItem].Width, backGround[currentItem].Height), Color.White, 0, new Vector2(backGround[currentItem].Width / 2, backGround[currentItem].Height / 2), 1f, SpriteEffects.None, 0.5f);
             sb.Draw(oshadow, viewport.Bounds, new Rectangle(0, 0, oshadow.Width, oshadow.Height), Color.White, 0, Vector2.Zero, SpriteEffects.None, 0.5f);
-            sb.Draw(shadow, shadowOrigin, new Rectangle(0, 0, shadow.Width, shadow.Height), Color.White, 0, imageOrigin, grow, SpriteEffects.None, 0.5f);
+            sb.Draw(shadow, shadowOrigin, new Rectangle(0, 0, shadow.Width, shadow.Height), Color.White, 0, imageOrigin, sgrow, SpriteEffects.None, 0.5f);
             sb.Draw(radial, shadowOrigin, new Rectangle(0, 0, radial.Width, radial.Height), Color.White, degrees, radialorigin, imgrow, SpriteEffects.None, 0.5f);
-            sb.Draw(filter, shadowOrigin, new Rectangle(0, 0, filter.Width, filter.Height), Color.White, 0, filterOrigin, fgrow, SpriteEffects.None, 0.5f);
+            sb.Draw(filter, shadowOrigin, new Rectangle(0, 0, filter.Width, filter.Height), Color.White, 0, filterOrigin, sgrow, SpriteEffects.None, 0.5f);
 	
 	//Logo and poly & morph
 	        sb.Draw(poly, textOrigin, new Rectangle(0, 0, poly.Width, poly.Height), Color.White, 0, Vector2.Zero, Logogrow, SpriteEffects.None, 0.5f);
