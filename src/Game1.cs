@@ -170,7 +170,7 @@ namespace PolyGameEngine
 			var lines = new string[pieces.Select(p => p.SaveLineIndex).DefaultIfEmpty(0).Max() + 1];
 			lines[0] = string.Format(CultureInfo.InvariantCulture, "Border {0} {1} {2}", borderMaterial.Identifier, levelSize.X, levelSize.Y);
 			foreach(GamePiece p in pieces)
-				lines[p.SaveLineIndex] = string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5}", p.GetType().Name, p.material.Identifier, p.originalPosition.X, p.originalPosition.Y, MathHelper.ToDegrees(p.r), p.GPID);
+				lines[p.SaveLineIndex] = string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5}", p.GetType().Name, p.material.Identifier, p.originalPosition.X, p.originalPosition.Y, MathHelper.ToDegrees(p.initialRotation), p.GPID);
 			File.WriteAllLines(Path.Combine(LevelsFolder, levelName + ".txt"), lines.Select(l => l ?? ""));
 		}
 

@@ -128,8 +128,8 @@ namespace PolyGameEngine.GamePieces
 			// and read their UserData to find the owning piece.
 			set{
 				body.UserData = value;
-				foreach(Fixture FXT in body.FixtureList){
-					FXT.UserData = value;
+				foreach(Fixture fixture in body.FixtureList){
+					fixture.UserData = value;
 				}
 			}
 		}
@@ -149,7 +149,7 @@ namespace PolyGameEngine.GamePieces
 		public int timeSinceLastCollision = 0;
 		public Fixture ColidingFixture = null;
 		public bool ColidedWithThisGP = false;
-		public float r;
+		public float initialRotation;
 		
 		public GamePiece (PhysicsGame PhysicsGame, World World, Material Material, Vector2 Position, float Rotation, float DrawingDepth, int saveLineIndex, string GPID)
 			: base (PhysicsGame)
@@ -164,7 +164,7 @@ namespace PolyGameEngine.GamePieces
 			body = new Body(World);
 			// Rotation arrives in degrees and is stored in radians, but is only applied to the
 			// body in Initialize.
-			r = MathHelper.ToRadians(Rotation);
+			initialRotation = MathHelper.ToRadians(Rotation);
 			material = Material;
 			originalPosition = Position;
 			// Needs body to exist already, since the setter writes straight to body.Position.
@@ -180,7 +180,7 @@ namespace PolyGameEngine.GamePieces
 			ChangeMaterial(material);
 		
 			body.IgnoreCCD = true;
-			rotation = r;
+			rotation = initialRotation;
 			
 			base.Initialize ();
 		}

@@ -70,7 +70,7 @@ namespace PolyGameEngine.GamePieces {
         }
         public override void Initialize() {
             userData = this;
-            rotation = r;
+            rotation = initialRotation;
         }
 
     }

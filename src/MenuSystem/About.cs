@@ -10,7 +10,7 @@ using PolyGameEngine.Tools;
 namespace PolyGameEngine.MenuSystem
 {
     /// <summary>
-    /// Shows the team names one by one, revealing one more line each time the pulse in K turns
+    /// Shows the team names one by one, revealing one more line each time pulseScale turns
     /// around, and returns to the menu on Escape.
     /// </summary>
     public class About
@@ -23,7 +23,7 @@ namespace PolyGameEngine.MenuSystem
         /// Text scale; it pulses between about 0.89 and 1.0 in steps of 0.002, so one swing takes
         /// roughly 55 updates.
         /// </summary>
-        float K = 0.9f;
+        float pulseScale = 0.9f;
         bool grow = true;
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace PolyGameEngine.MenuSystem
             for (int i = 0; i <= counter; i++)
             {
                 sb.DrawString(font, info[i], position, colors[colornumber], 0,
-                              Vector2.Zero, K, SpriteEffects.None, 0f);
+                              Vector2.Zero, pulseScale, SpriteEffects.None, 0f);
                 position.Y += 100;
                 position.X += 5;
                 
@@ -107,7 +107,7 @@ namespace PolyGameEngine.MenuSystem
 
             // Hitting the top of the pulse flips to shrinking, switches to black and reveals the
             // next name.
-            if (K >= 1)
+            if (pulseScale >= 1)
             {
                 colornumber = 0;
                 grow = false;
@@ -116,15 +116,15 @@ namespace PolyGameEngine.MenuSystem
 
             // Hitting the bottom flips to growing, switches to maroon and also reveals a name, so
             // a name appears at both ends of the pulse.
-            if (K <= .89f)
+            if (pulseScale <= .89f)
             {
                 colornumber = 1;
                 grow = true;
                 counter++;
             }
 
-            if (grow) K += 0.002f;
-            else K -= 0.002f;
+            if (grow) pulseScale += 0.002f;
+            else pulseScale -= 0.002f;
         }
     }
 }

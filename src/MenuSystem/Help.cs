@@ -21,7 +21,7 @@ namespace PolyGameEngine.MenuSystem
 				return PhysicsGame.gamestate;
 			}
 		}
-		float K = 0.03f;
+		float pulseScale = 0.03f;
 		bool grow = true;
 		string[] HelpList = new string[2];
 		int selected = 0;
@@ -48,10 +48,10 @@ namespace PolyGameEngine.MenuSystem
 			}
 			// Pulses the selected title scale between 0.8 and 1 in 0.005 steps; the first frames
 			// climb from 0.03 up to 0.8.
-			if(K >= 1) grow = false;
-			if(K <= 0.8f) grow = true;
-			if(grow) K += 0.005f;
-			else K -= 0.005f;
+			if(pulseScale >= 1) grow = false;
+			if(pulseScale <= 0.8f) grow = true;
+			if(grow) pulseScale += 0.005f;
+			else pulseScale -= 0.005f;
 			
 			if(InputMan.OnPress(Microsoft.Xna.Framework.Input.Keys.S)){
 				AudioMan.PlayCue("Menu Switch");
@@ -78,7 +78,7 @@ namespace PolyGameEngine.MenuSystem
 			for(int i = 0;i <= HelpList.Length - 1;i++){
 				if(selected == i){
 					sb.Draw(helpPics[i], Position - new Vector2(helpPics[i].Width / 2,0), new Rectangle(0, 0, helpPics[i].Width, helpPics[i].Height), Color.White, 0f, new Vector2(helpPics[i].Width / 2, helpPics[i].Height / 2), 1.2f, SpriteEffects.None, 0.5f);
-					sb.DrawString(font[0], HelpList[i], strPosition, Color.Red, 0f, Vector2.Zero, K, SpriteEffects.None, 0);
+					sb.DrawString(font[0], HelpList[i], strPosition, Color.Red, 0f, Vector2.Zero, pulseScale, SpriteEffects.None, 0);
 				} else sb.DrawString(font[0], HelpList[i], strPosition, Color.Black);
 				
 				// Titles are spaced 100 pixels apart down the left side.

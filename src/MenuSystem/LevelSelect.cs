@@ -33,13 +33,13 @@ namespace PolyGameEngine.MenuSystem
                   oshadow;
 
         int offset = 0;
-        int j = 2;
+        int rowsShown = 2;
 
         /// <summary>
         /// Scale of the selected entry. It starts below the pulse range, so it first grows to 0.8
         /// and then swings between 0.8 and 1.0.
         /// </summary>
-        float K = 0.3f;
+        float pulseScale = 0.3f;
         bool grow = true;
 
         public string[] levels;
@@ -78,12 +78,12 @@ namespace PolyGameEngine.MenuSystem
             }
 
 
-            if (K >= 1.0f) grow = false;
-            if (K <= 0.8f) grow = true;
+            if (pulseScale >= 1.0f) grow = false;
+            if (pulseScale <= 0.8f) grow = true;
 
             // At 0.005 per update, one sweep from 0.8 to 1.0 takes 40 updates.
-            if (grow) K += 0.005f;
-            else K -= 0.005f;
+            if (grow) pulseScale += 0.005f;
+            else pulseScale -= 0.005f;
 
 
             if (InputMan.OnPress(Keys.S)) {
@@ -134,11 +134,11 @@ namespace PolyGameEngine.MenuSystem
 
             Vector2 pos = new Vector2((int)(viewport.Width * 0.1), viewport.Height * 0.1f);
 
-            if (j + offset >= levels.Length)
-                j--;
+            if (rowsShown + offset >= levels.Length)
+                rowsShown--;
 
             if (offset == 0)
-                j = Math.Min(numberOfLevelsToDisplay, levels.Length);
+                rowsShown = Math.Min(numberOfLevelsToDisplay, levels.Length);
 
             // The list is drawn from offset, so the selected entry is always the top row. The
             // 25-pixel step matches the row height used for numberOfLevelsToDisplay.
@@ -146,7 +146,7 @@ namespace PolyGameEngine.MenuSystem
 
                 if (levels.Length != 0) {
                     if (offset == i)
-                        sb.DrawString(font[0], levels[i], pos, Color.Red, 0.0f, Vector2.Zero, K, SpriteEffects.None, 0.0f);
+                        sb.DrawString(font[0], levels[i], pos, Color.Red, 0.0f, Vector2.Zero, pulseScale, SpriteEffects.None, 0.0f);
                     else
                         sb.DrawString(font[0], levels[i], pos, Color.Black);
                 }

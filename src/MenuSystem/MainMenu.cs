@@ -58,7 +58,7 @@ namespace PolyGameEngine.MenuSystem
         /// The wheel angle in degrees, kept between 0 and 360 by the wrap in update.
         /// </summary>
         float _degrees = 0.0f;
-        float degrees
+        float radians
         {
             get { return MathHelper.ToRadians(_degrees); }
         }
@@ -186,7 +186,7 @@ namespace PolyGameEngine.MenuSystem
             {              
                 // Clockwise turns 3 degrees per frame and wraps past 360 back to 0, so a target
                 // below the current angle is reached by going round.
-                if ((_degrees < goaldegree || (_degrees > goaldegree && degrees < 360)))
+                if ((_degrees < goaldegree || (_degrees > goaldegree && radians < 360)))
                     _degrees += 3.0f;
                 if (_degrees > 360)
                     _degrees = 0;
@@ -240,7 +240,7 @@ namespace PolyGameEngine.MenuSystem
             // The wheel, shadow and filter all scale from the same pulse, the wheel at three
             // quarters of it, so they pulse together.
             float imgrow = sgrow * 0.75f;
-            float shadowgrow = 0.7f;
+            float wheelAcross = 0.7f;
 
 	        //Adding origin of the images for rendering
             Vector2 middleScreen = new Vector2(viewport.Width / 2, viewport.Height / 2);
@@ -248,13 +248,13 @@ namespace PolyGameEngine.MenuSystem
             Vector2 radialorigin = new Vector2(radial.Width / 2, radial.Height / 2);
             Vector2 filterOrigin = new Vector2(filter.Width / 2, filter.Height / 2);
 	        // The wheel stack sits 70% across the screen and is centred vertically.
-	        Vector2 shadowOrigin = new Vector2(viewport.Width * shadowgrow, middleScreen.Y);
+	        Vector2 shadowOrigin = new Vector2(viewport.Width * wheelAcross, middleScreen.Y);
 	        Vector2 textOrigin = new Vector2((int)(viewport.Width* 0.1), (int)(viewport.Height * 0.1));
 
             sb.Draw(backGround[currentItem], middleScreen, new Rectangle(0, 0, backGround[currentItem].Width, backGround[currentItem].Height), Color.White, 0, new Vector2(backGround[currentItem].Width / 2, backGround[currentItem].Height / 2), 1f, SpriteEffects.None, 0.5f);
             sb.Draw(oshadow, viewport.Bounds, new Rectangle(0, 0, oshadow.Width, oshadow.Height), Color.White, 0, Vector2.Zero, SpriteEffects.None, 0.5f);
             sb.Draw(shadow, shadowOrigin, new Rectangle(0, 0, shadow.Width, shadow.Height), Color.White, 0, imageOrigin, sgrow, SpriteEffects.None, 0.5f);
-            sb.Draw(radial, shadowOrigin, new Rectangle(0, 0, radial.Width, radial.Height), Color.White, degrees, radialorigin, imgrow, SpriteEffects.None, 0.5f);
+            sb.Draw(radial, shadowOrigin, new Rectangle(0, 0, radial.Width, radial.Height), Color.White, radians, radialorigin, imgrow, SpriteEffects.None, 0.5f);
             sb.Draw(filter, shadowOrigin, new Rectangle(0, 0, filter.Width, filter.Height), Color.White, 0, filterOrigin, sgrow, SpriteEffects.None, 0.5f);
 	
 	//Logo and poly & morph

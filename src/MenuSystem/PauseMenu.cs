@@ -23,7 +23,7 @@ namespace PolyGameEngine.MenuSystem
         SpriteFont[] font;
         Texture2D background;
         Texture2D oshadow;
-        float K = 0.3f;
+        float pulseScale = 0.3f;
         bool grow = true;
         private GameState gameState
         {
@@ -96,16 +96,16 @@ namespace PolyGameEngine.MenuSystem
                 this.gameState = GameState.Close;
             }
             // The selected item pulses between scale 0.8 and 1.0 in steps of 0.005.
-            if (K >= 1)
+            if (pulseScale >= 1)
             grow = false;
 
-            if (K <= .8f)
+            if (pulseScale <= .8f)
                 grow = true;
 
             if (grow)
-            K += 0.005f;
+            pulseScale += 0.005f;
             else
-            K -= 0.005f;
+            pulseScale -= 0.005f;
 
             if (InputMan.OnPress(Keys.S))
             {
@@ -139,11 +139,11 @@ namespace PolyGameEngine.MenuSystem
             for (int i = 0; i <= itemNames.Length - 1; i++)
             
             {
-                // Only the selected item is red and scaled by K; the others are drawn black at
+                // Only the selected item is red and scaled by pulseScale; the others are drawn black at
                 // normal size.
                 if (currentItem == i)
                     sb.DrawString(font[0], itemNames[i], position, Color.Red, 0,
-                                  Vector2.Zero, K, SpriteEffects.None, 0f);
+                                  Vector2.Zero, pulseScale, SpriteEffects.None, 0f);
                 else
                     sb.DrawString(font[0], itemNames[i], position, Color.Black);
                 position.Y += 35;
